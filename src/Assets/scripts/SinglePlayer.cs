@@ -157,7 +157,7 @@ public class SinglePlayer : MonoBehaviour {
             GetComponent<Rigidbody>().freezeRotation = false;
         }
         //when ball is at low velocity, wait 1 second before allowing ball to stop moving
-        else if (velocityMag <= 1 && !isTimeSet && isFast && !isOB) {
+        else if (velocityMag <= 1 && !isTimeSet && !isOB) {
             timeSlowing = Time.time;
             isTimeSet = true;
         }

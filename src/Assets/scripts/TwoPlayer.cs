@@ -213,7 +213,7 @@ public class TwoPlayer : MonoBehaviour
             currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().angularDrag = 1f;
             currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().freezeRotation = false;
         }
-        else if (velocityMag <= 1f && isTimeSet == false && isFast && !isOB)
+        else if (velocityMag <= 1f && isTimeSet == false && !isOB)
         {
             timeSlowing = Time.time;
             isTimeSet = true;
