@@ -234,6 +234,10 @@ public class GolfScene
     static string Where(GameObject ball, GameObject tee, GameObject target)
     {
         Vector3 at = ball.transform.position, from = at - tee.transform.position;
+        if (from.magnitude > 100)
+        {
+            return "off the course";
+        }
         return FormattableString.Invariant($"({from.x:0.0}, {from.z:0.0}) {Vector3.Distance(at, target.transform.position):0.0} from the cup");
     }
 }
