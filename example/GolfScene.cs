@@ -194,7 +194,7 @@ public class GolfScene
             return null;
         }
         var name = words[0].Split('.');
-        var script = Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<MonoBehaviour>()).FirstOrDefault(s => s.GetType().Name == name[0]);
+        var script = Engine.Scripts().FirstOrDefault(s => s.GetType().Name == name[0]);
         var handler = script?.GetType().GetMethod(name[name.Length - 1]);
         if (handler == null || handler.GetParameters().Length != words.Length - 1)
         {

@@ -194,7 +194,8 @@ namespace UnityEngine
             coroutines.Clear();
         }
 
-        static List<MonoBehaviour> Scripts() =>
+        // the scripts on the objects that are active
+        public static List<MonoBehaviour> Scripts() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<MonoBehaviour>()).ToList();
 
         static void Each(string message)

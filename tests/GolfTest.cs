@@ -58,6 +58,15 @@ public abstract class GolfTest
         return condition();
     }
 
+    // which way and how long to turn before a 1 s stroke, and the cause it logs: the fence to the right, the pond
+    // to the left, and the concrete further round
+    public static TheoryData<int, float, string> OutOfBoundsCases => new TheoryData<int, float, string>
+    {
+        { 1, 0.75f, null },
+        { -1, 0.75f, "splash" },
+        { -1, 1.1f, "concrete" },
+    };
+
     // turns away from the cup and strikes: the OB text shows, with the cause in the log when there is one to see
     protected void OutOfBounds(string script, int direction, float turn, string cause, GameObject obText)
     {

@@ -84,11 +84,8 @@ public class SinglePlayerTests : GolfTest
         Assert.False(Game.scorecard.activeSelf);
     }
 
-    // the fence to the right, the pond to the left, and the concrete further round
     [Theory]
-    [InlineData(1, 0.75f, null)]
-    [InlineData(-1, 0.75f, "splash")]
-    [InlineData(-1, 1.1f, "concrete")]
+    [MemberData(nameof(OutOfBoundsCases))]
     public void OutOfBoundsCostsAStrokeAndPutsTheBallBack(int direction, float turn, string cause)
     {
         StartRound(1);

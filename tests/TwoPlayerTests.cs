@@ -58,9 +58,7 @@ public class TwoPlayerTests : GolfTest
     }
 
     [Theory]
-    [InlineData(1, 0.75f, null)]
-    [InlineData(-1, 0.75f, "splash")]
-    [InlineData(-1, 1.1f, "concrete")]
+    [MemberData(nameof(OutOfBoundsCases))]
     public void OutOfBoundsCostsTheBallWhoseTurnItIsAStroke(int direction, float turn, string cause)
     {
         StartRound(2);
