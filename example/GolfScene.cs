@@ -181,7 +181,8 @@ public class GolfScene
     }
 
     // "Menu.Courses 0" calls that public handler, with its number, on the script of that class whose object is
-    // active, then lets one frame run; "wait 1.5" runs frames for that many seconds. Returns why a press was refused.
+    // active, then lets one frame run; "wait 1.5" runs frames for that many seconds. Returns why a press was refused:
+    // the power button is on the Main panel and can't be pressed while that is hidden.
     public static string Press(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -199,6 +200,10 @@ public class GolfScene
         if (handler == null || handler.GetParameters().Length != words.Length - 1)
         {
             return script == null ? name[0] + " is not on screen" : $"{name[0]} has no button {words[0]} taking {words.Length - 1} numbers";
+        }
+        if (handler.Name == "powerFunction" && !((GameObject)script.GetType().GetField("mainPanel").GetValue(script)).activeInHierarchy)
+        {
+            return "the power button is not on screen";
         }
         handler.Invoke(script, System.Reflection.BindingFlags.DoNotWrapExceptions, null, words.Skip(1).Select(w => (object)int.Parse(w)).ToArray(), null);
         Engine.Frame();

@@ -1,6 +1,6 @@
-// Stand-in for the Google Play Games plug-in, a sign-in service that is not on this machine: signing in succeeds,
-// and the scores and achievements reported are kept in memory for the run and printed by the leaderboard and
-// achievement lists.
+// Stand-in for the Google Play Games plug-in, a sign-in service that is not on this machine: signing in succeeds
+// unless a test sets authenticates to false, and the scores and achievements reported are kept in memory for the
+// run and printed by the leaderboard and achievement lists.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,7 +23,9 @@ namespace GooglePlayGames
 
         public ILocalUser localUser => this;
 
-        public void Authenticate(Action<bool> callback) => callback(true);
+        public bool authenticates = true;
+
+        public void Authenticate(Action<bool> callback) => callback(authenticates);
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {

@@ -17,6 +17,7 @@ public abstract class GolfTest
         PlayerPrefs.DeleteAll();
         PlayGamesPlatform.Instance.scores.Clear();
         PlayGamesPlatform.Instance.achievements.Clear();
+        PlayGamesPlatform.Instance.authenticates = true;
         Console.SetOut(output);
         GolfScene.Load();
     }
@@ -67,15 +68,17 @@ public abstract class GolfTest
         { -1, 1.1f, "concrete" },
     };
 
-    // turns away from the cup and strikes: the OB text shows, with the cause in the log when there is one to see
-    protected void OutOfBounds(string script, int direction, float turn, string cause, GameObject obText)
+    // turns away from the cup and strikes: the OB text shows, with the cause in the log when there is one to see,
+    // and the controls stay hidden until the ball is back
+    protected void OutOfBounds(string script, int direction, float turn, string cause, GameObject obText, GameObject mainPanel)
     {
         Turn(script, direction, turn);
         Press($"{script}.powerFunction", "wait 1", $"{script}.powerFunction");
         Assert.True(WaitFor(() => obText.activeSelf, 8));
         var log = output.ToString();
         Assert.True(cause == null ? !log.Contains("splash") && !log.Contains("concrete") : log.Contains(cause));
-        Assert.True(WaitFor(() => !obText.activeSelf, 3));
+        Assert.True(WaitFor(() => !obText.activeSelf || mainPanel.activeSelf, 3));
+        Assert.False(obText.activeSelf);
     }
 
     protected static float FromTee(GameObject ball, GameObject tee) => Vector3.Distance(ball.transform.position, tee.transform.position);

@@ -1,4 +1,5 @@
 using System.Linq;
+using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,6 +26,10 @@ public class MenuTests : GolfTest
         GolfScene.Load();
         Assert.True(Scene.menu.signedIn);
         Assert.False(Scene.menu.signInPanel.activeSelf);
+
+        PlayGamesPlatform.Instance.authenticates = false;
+        GolfScene.Load();
+        Assert.False(Scene.menu.signedIn);
     }
 
     [Fact]
@@ -70,6 +75,11 @@ public class MenuTests : GolfTest
         Assert.True(Scene.menu.signInPanel.activeSelf);
         Assert.False(Scene.menu.recordsPanel.activeSelf);
 
+        PlayGamesPlatform.Instance.authenticates = false;
+        Press("Menu.SignIn", "Menu.Records");
+        Assert.False(Scene.menu.recordsPanel.activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("signedin"));
+        PlayGamesPlatform.Instance.authenticates = true;
         Press("Menu.SignIn", "Menu.Records");
         Assert.True(Scene.menu.recordsPanel.activeSelf);
         Press("Menu.Leaderboards");

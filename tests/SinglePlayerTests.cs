@@ -76,8 +76,10 @@ public class SinglePlayerTests : GolfTest
         Assert.Equal(1, PlayerPrefs.GetInt("aces"));
         Assert.Equal(100, PlayGamesPlatform.Instance.achievements["ACHIEVEMENT_HOLE_IN_ONE_ID"]);
         Assert.Equal(1, PlayGamesPlatform.Instance.achievements["ACHIEVEMENT_10_ACES_ID"]);
+        Press("wait 1.5");
+        Assert.False(Game.mainPanel.activeSelf);
 
-        Press("wait 4");
+        Press("wait 2.5");
         Assert.Equal("2", Game.holeText.text);
         Assert.Equal(0, FromTee(Game.gameObject, Game.holeStarts[1]));
         Assert.False(Game.aceText.activeSelf);
@@ -89,7 +91,7 @@ public class SinglePlayerTests : GolfTest
     public void OutOfBoundsCostsAStrokeAndPutsTheBallBack(int direction, float turn, string cause)
     {
         StartRound(1);
-        OutOfBounds("SinglePlayer", direction, turn, cause, Game.obText);
+        OutOfBounds("SinglePlayer", direction, turn, cause, Game.obText, Game.mainPanel);
         Assert.Equal("2", Game.scoreText.text);
         Assert.Equal("2", Row[0]);
         Assert.Equal(0, FromTee(Game.gameObject, Game.holeStarts[0]));

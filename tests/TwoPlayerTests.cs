@@ -35,22 +35,30 @@ public class TwoPlayerTests : GolfTest
         Stroke("TwoPlayer", 1, 2);
         Assert.True(Game.scorecard.activeSelf);
         Assert.Equal("2  / 1 ", Rows);
-        Press("wait 4");
+        Press("wait 1.5");
+        Assert.False(Game.mainPanel.activeSelf);
+        Press("wait 2.5");
         Assert.Equal("2", Game.holeText.text);
         Assert.Equal(1, Game.currentPlayer);
         Assert.Equal(0, FromTee(Game.players[1], Game.holeStarts[1]));
     }
 
-    [Fact]
-    public void EightStrokesEndAPlayersHole()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void EightStrokesEndAPlayersHole(bool penaltyMakesEight)
     {
         StartRound(2);
         Press("TwoPlayer.powerFunction", "TwoPlayer.powerFunction", "wait 2");
         Stroke("TwoPlayer", 1);
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < (penaltyMakesEight ? 5 : 7); i++)
         {
             Assert.Equal(0, Game.currentPlayer);
             Press("TwoPlayer.powerFunction", "TwoPlayer.powerFunction", "wait 2");
+        }
+        if (penaltyMakesEight)
+        {
+            OutOfBounds("TwoPlayer", 1, 0.75f, null, Game.obText, Game.mainPanel);
         }
         Assert.Equal("8  / 1 ", Rows);
         Assert.Equal(Game.temp.transform.position, Game.players[0].transform.position);
@@ -62,7 +70,7 @@ public class TwoPlayerTests : GolfTest
     public void OutOfBoundsCostsTheBallWhoseTurnItIsAStroke(int direction, float turn, string cause)
     {
         StartRound(2);
-        OutOfBounds("TwoPlayer", direction, turn, cause, Game.obText);
+        OutOfBounds("TwoPlayer", direction, turn, cause, Game.obText, Game.mainPanel);
         Assert.Equal("2  / 0 ", Rows);
         Assert.Equal(0, Game.currentPlayer);
         Assert.Equal(0, FromTee(Game.players[0], Game.holeStarts[0]));

@@ -166,7 +166,7 @@ public class SinglePlayer : MonoBehaviour {
             GetComponent<Rigidbody>().drag = 1.5f;
             GetComponent<Rigidbody>().angularDrag = 2;
             //once ball stops moving
-            if (velocityMag <= .15f) {
+            if (velocityMag <= .15f && !isInHole) {
                 //prevent ball rotation
                 GetComponent<Rigidbody>().freezeRotation = true;
 

@@ -198,7 +198,7 @@ public class TwoPlayer : MonoBehaviour
     {
         velocityMag = currentPlayerGo.GetComponent<Rigidbody>().velocity.magnitude;
 
-        if (velocityMag > 1.5f && !isOB)
+        if (velocityMag > 1.5f && !currentPlayerGo.GetComponent<ballAttributes>().isOB)
         {
             isTimeSet = false;
             isFast = true;
@@ -207,13 +207,13 @@ public class TwoPlayer : MonoBehaviour
             currentPlayerGo.GetComponent<Rigidbody>().angularDrag = 1f;
             currentPlayerGo.GetComponent<Rigidbody>().freezeRotation = false;
         }
-        else if (velocityMag > 1f && velocityMag <= 1.5f && isFast && !isOB)
+        else if (velocityMag > 1f && velocityMag <= 1.5f && isFast && !currentPlayerGo.GetComponent<ballAttributes>().isOB)
         {
             currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().drag = 1.55f - velocityMag;
             currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().angularDrag = 1f;
             currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().freezeRotation = false;
         }
-        else if (velocityMag <= 1f && isTimeSet == false && !isOB)
+        else if (velocityMag <= 1f && isTimeSet == false && !currentPlayerGo.GetComponent<ballAttributes>().isOB)
         {
             timeSlowing = Time.time;
             isTimeSet = true;
@@ -244,7 +244,7 @@ public class TwoPlayer : MonoBehaviour
                     players[1].GetComponent<ballAttributes>().isInHole = true;
                 }
 
-                GUIState(true);
+                GUIState(!bothScored);
                 checkMaterial();
                 isBallMoving = false;
                 checkCurrentBall();
@@ -735,6 +735,11 @@ public class TwoPlayer : MonoBehaviour
         if (currentPlayerGo.GetComponent<ballAttributes>().holeScore >= 8)
         {
             currentPlayerGo.GetComponent<ballAttributes>().holeScore = 8;
+            player1maxed = player1maxed || currentPlayer == 0;
+            player2maxed = player2maxed || currentPlayer == 1;
+            currentPlayerGo.transform.position = temp.transform.position;
+            currentPlayerGo.GetComponent<ballAttributes>().scored = true;
+            currentPlayerGo.GetComponent<ballAttributes>().isInHole = true;
 
             if (currentHole <= 17)
             {

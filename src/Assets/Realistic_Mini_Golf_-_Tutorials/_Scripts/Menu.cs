@@ -28,7 +28,7 @@ public class Menu : MonoBehaviour {
 		if (PlayerPrefs.GetInt ("signedin", 0) == 1) {
 			Social.localUser.Authenticate (  
 				(bool success) => {
-					signedIn = true;
+					signedIn = success;
 					
 					PlayerPrefs.SetInt("signedin", 1);
 					signInPanel.SetActive(false);
@@ -99,8 +99,8 @@ public class Menu : MonoBehaviour {
 	public void SignIn(){
 		Social.localUser.Authenticate (  
 			(bool success) => {
-				PlayerPrefs.SetInt("signedin", 1);
-				signedIn = true;
+				PlayerPrefs.SetInt("signedin", success ? 1 : 0);
+				signedIn = success;
 				
 				signInPanel.SetActive(false);
 			} 
