@@ -20,6 +20,7 @@ public class GolfScene
     public Text[][] rows;
     readonly List<GameObject> menuParts = new List<GameObject>(), gameParts = new List<GameObject>();
     readonly Text holeText, scoreText, total1, total2;
+    readonly GameObject mainPanel;
 
     public static void Load()
     {
@@ -63,7 +64,7 @@ public class GolfScene
         // what the scene's inspector sets on both game scripts
         var parts = new Dictionary<string, object>
         {
-            ["camPos"] = camPos, ["mainPanel"] = Part("Main", true), ["practicePanel"] = Part("Practice"),
+            ["camPos"] = camPos, ["mainPanel"] = mainPanel = Part("Main", true), ["practicePanel"] = Part("Practice"),
             ["arrowPanel"] = Part("Arrows"), ["roundCompletePanel"] = Part("RoundComplete"), ["homePanel"] = Part("Home"),
             ["obText"] = Part("OB"), ["aceText"] = Part("Ace"), ["muteMusic"] = Part("Muted"), ["scorecard"] = scorecard,
             ["canvasGame"] = gameCanvas, ["powerBar"] = Make("Power", game).AddComponent<Image>(),
@@ -201,7 +202,7 @@ public class GolfScene
         {
             return script == null ? name[0] + " is not on screen" : $"{name[0]} has no button {words[0]} taking {words.Length - 1} numbers";
         }
-        if (handler.Name == "powerFunction" && !((GameObject)script.GetType().GetField("mainPanel").GetValue(script)).activeInHierarchy)
+        if (handler.Name == "powerFunction" && !Current.mainPanel.activeInHierarchy)
         {
             return "the power button is not on screen";
         }

@@ -15,7 +15,7 @@ public class TwoPlayer : MonoBehaviour
     public bool isBallMoving = false;
     bool isFast = false;
     public bool isTimeSet = false;
-    bool isOB = false;
+    bool isOB => currentPlayerGo.GetComponent<ballAttributes>().isOB;
     bool isInHole = false;
     bool isScored = false;
     bool canUseMulligan = false;
@@ -198,7 +198,7 @@ public class TwoPlayer : MonoBehaviour
     {
         velocityMag = currentPlayerGo.GetComponent<Rigidbody>().velocity.magnitude;
 
-        if (velocityMag > 1.5f && !currentPlayerGo.GetComponent<ballAttributes>().isOB)
+        if (velocityMag > 1.5f && !isOB)
         {
             isTimeSet = false;
             isFast = true;
@@ -207,13 +207,13 @@ public class TwoPlayer : MonoBehaviour
             currentPlayerGo.GetComponent<Rigidbody>().angularDrag = 1f;
             currentPlayerGo.GetComponent<Rigidbody>().freezeRotation = false;
         }
-        else if (velocityMag > 1f && velocityMag <= 1.5f && isFast && !currentPlayerGo.GetComponent<ballAttributes>().isOB)
+        else if (velocityMag > 1f && velocityMag <= 1.5f && isFast && !isOB)
         {
             currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().drag = 1.55f - velocityMag;
             currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().angularDrag = 1f;
             currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().freezeRotation = false;
         }
-        else if (velocityMag <= 1f && isTimeSet == false && !currentPlayerGo.GetComponent<ballAttributes>().isOB)
+        else if (velocityMag <= 1f && isTimeSet == false && !isOB)
         {
             timeSlowing = Time.time;
             isTimeSet = true;
