@@ -209,9 +209,9 @@ public class TwoPlayer : MonoBehaviour
         }
         else if (velocityMag > 1f && velocityMag <= 1.5f && isFast && !isOB)
         {
-            currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().drag = 1.55f - velocityMag;
-            currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().angularDrag = 1f;
-            currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().freezeRotation = false;
+            currentPlayerGo.GetComponent<Rigidbody>().drag = 1.55f - velocityMag;
+            currentPlayerGo.GetComponent<Rigidbody>().angularDrag = 1f;
+            currentPlayerGo.GetComponent<Rigidbody>().freezeRotation = false;
         }
         else if (velocityMag <= 1f && isTimeSet == false && !isOB)
         {
@@ -220,14 +220,14 @@ public class TwoPlayer : MonoBehaviour
         }
         else if (velocityMag <= 1f && isTimeSet && Time.time - timeSlowing > 1f)
         {
-            currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().drag = 1.5f;
-            currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().angularDrag = 2f;
+            currentPlayerGo.GetComponent<Rigidbody>().drag = 1.5f;
+            currentPlayerGo.GetComponent<Rigidbody>().angularDrag = 2f;
 
             if (velocityMag <= 0.15f)
             {
-                currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().freezeRotation = true;
-                currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().velocity = Vector3.zero;
-                currentPlayerGo.GetComponent<Rigidbody>().transform.eulerAngles = camPos.transform.eulerAngles;
+                currentPlayerGo.GetComponent<Rigidbody>().freezeRotation = true;
+                currentPlayerGo.GetComponent<Rigidbody>().velocity = Vector3.zero;
+                currentPlayerGo.transform.eulerAngles = camPos.transform.eulerAngles;
 
                 if (players[0].GetComponent<ballAttributes>().holeScore >= 8)
                 {
@@ -303,10 +303,10 @@ public class TwoPlayer : MonoBehaviour
         audioSource.PlayOneShot(hitSound, 3f);
 
         ballRotation = currentPlayerGo.transform.eulerAngles;
-        currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().freezeRotation = false;
-        currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().drag = .05f;
-        currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().angularDrag = 1f;
-        currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().AddForce(currentPlayerGo.transform.forward * power * 30);
+        currentPlayerGo.GetComponent<Rigidbody>().freezeRotation = false;
+        currentPlayerGo.GetComponent<Rigidbody>().drag = .05f;
+        currentPlayerGo.GetComponent<Rigidbody>().angularDrag = 1f;
+        currentPlayerGo.GetComponent<Rigidbody>().AddForce(currentPlayerGo.transform.forward * power * 30);
 
 
         GUIState(false);
@@ -386,8 +386,8 @@ public class TwoPlayer : MonoBehaviour
 
                             GUIState(false);
                             obText.gameObject.SetActive(true);
-                            currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().drag = 4.5f;
-                            currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().angularDrag = 1.5f;
+                            currentPlayerGo.GetComponent<Rigidbody>().drag = 4.5f;
+                            currentPlayerGo.GetComponent<Rigidbody>().angularDrag = 1.5f;
                             StartCoroutine(WaitOB(2.0f));
 
                             currentPlayerGo.GetComponent<ballAttributes>().isOB = true;
@@ -411,8 +411,8 @@ public class TwoPlayer : MonoBehaviour
         if (collision.gameObject.tag == "OB" && currentPlayerGo.GetComponent<ballAttributes>().isInHole == false && currentPlayerGo.GetComponent<ballAttributes>().isOB == false)
         {
             obText.gameObject.SetActive(true);
-            currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().drag = 4.5f;
-            currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().angularDrag = 1.5f;
+            currentPlayerGo.GetComponent<Rigidbody>().drag = 4.5f;
+            currentPlayerGo.GetComponent<Rigidbody>().angularDrag = 1.5f;
             StartCoroutine(WaitOB(2.0f));
 
             currentPlayerGo.GetComponent<ballAttributes>().isOB = true;
@@ -448,8 +448,8 @@ public class TwoPlayer : MonoBehaviour
             if (currentPlayerGo.GetComponent<ballAttributes>().isInHole == false && currentPlayerGo.GetComponent<ballAttributes>().isOB == false)
             {
                 obText.gameObject.SetActive(true);
-                currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().drag = 4.5f;
-                currentPlayerGo.GetComponent<Rigidbody>().GetComponent<Rigidbody>().angularDrag = 1.5f;
+                currentPlayerGo.GetComponent<Rigidbody>().drag = 4.5f;
+                currentPlayerGo.GetComponent<Rigidbody>().angularDrag = 1.5f;
                 StartCoroutine(WaitOB(2.0f));
 
                 currentPlayerGo.GetComponent<ballAttributes>().isOB = true;
