@@ -125,8 +125,7 @@ public class TwoPlayer : MonoBehaviour
         }
 
         //setting layer cull distances
-        float[] distances;
-        distances = new float[32];
+        float[] distances = new float[32];
         distances[8] = 250f;
         distances[9] = 300f;
         cam1.layerCullDistances = distances;
@@ -351,9 +350,7 @@ public class TwoPlayer : MonoBehaviour
         Physics.Raycast(currentPlayerGo.transform.position, Vector3.down, out hit);
 
         int hitTriangleIndex = hit.triangleIndex;
-        MeshCollider meshCollider;
-
-        meshCollider = hit.collider as MeshCollider;
+        MeshCollider meshCollider = hit.collider as MeshCollider;
 
         if (meshCollider != null)
         {
@@ -606,7 +603,7 @@ public class TwoPlayer : MonoBehaviour
         currentPlayerGo.GetComponent<Rigidbody>().freezeRotation = true;
         currentPlayerGo.GetComponent<Rigidbody>().velocity = Vector3.zero;
         camPos.transform.position = players[currentPlayer].transform.position;
-        camPos.transform.eulerAngles = new Vector3(players[i].transform.eulerAngles.x, players[i].transform.eulerAngles.y, players[i].transform.eulerAngles.z);
+        camPos.transform.eulerAngles = players[i].transform.eulerAngles;
        
         holeText.text = (currentHole + 1).ToString();
     }
