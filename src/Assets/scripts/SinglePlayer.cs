@@ -315,12 +315,12 @@ public class SinglePlayer : MonoBehaviour {
             int material = -1;
             for (int ii = 0; ii < mats; ii++)
             {
-                int[] trinagles = mesh.GetTriangles(ii);
-                for (int j = 0; j < trinagles.Length; j += 3)
+                int[] triangles = mesh.GetTriangles(ii);
+                for (int j = 0; j < triangles.Length; j += 3)
                 {
-                    if (trinagles[j] == i1 &&
-                        trinagles[j + 1] == i2 &&
-                        trinagles[j + 2] == i3)
+                    if (triangles[j] == i1 &&
+                        triangles[j + 1] == i2 &&
+                        triangles[j + 2] == i3)
                     {
                         material = ii;
                         if (collider.gameObject.GetComponent<Renderer>().materials[ii].name == "Concrete (Instance)") {
