@@ -120,7 +120,7 @@ public class SinglePlayer : MonoBehaviour {
         }
 
         powerBar.fillAmount = power / 100;
-        scoreText.text = "" + (holeScore);
+        scoreText.text = "" + holeScore;
         holeText.text = "" + (currentHole + 1);
     }
 
@@ -186,7 +186,7 @@ public class SinglePlayer : MonoBehaviour {
                 holeScore = 8;
                 if (currentHole <= 17)
                 {
-                    scoretexts[currentHole].gameObject.GetComponent<Text>().text = (holeScore).ToString();
+                    scoretexts[currentHole].gameObject.GetComponent<Text>().text = holeScore.ToString();
                 }
                 StartCoroutine(WaitNextHole(2.5f));
                 isBallMoving = false;
@@ -258,7 +258,7 @@ public class SinglePlayer : MonoBehaviour {
         //set scorecard text
         if (currentHole <= 17)
         {
-            scoretexts[currentHole].gameObject.GetComponent<Text>().text = (holeScore).ToString();
+            scoretexts[currentHole].gameObject.GetComponent<Text>().text = holeScore.ToString();
         }
 
         //set power to 0, for new hit
@@ -540,14 +540,14 @@ public class SinglePlayer : MonoBehaviour {
         totalScore++;
         totalScoreText.text = "" + totalScore;
         if (currentHole <= 17) {
-            scoretexts[currentHole].gameObject.GetComponent<Text>().text = (holeScore).ToString();
+            scoretexts[currentHole].gameObject.GetComponent<Text>().text = holeScore.ToString();
         }
 
         //end round if hit over 8 times
         if (holeScore >= 8) {
             holeScore = 8;
             if (currentHole <= 17) {
-                scoretexts[currentHole].gameObject.GetComponent<Text>().text = (holeScore).ToString();
+                scoretexts[currentHole].gameObject.GetComponent<Text>().text = holeScore.ToString();
             }
             StartCoroutine(WaitNextHole(2.5f));
             isBallMoving = false;
