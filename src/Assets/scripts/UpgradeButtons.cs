@@ -14,10 +14,10 @@ public class UpgradeButtons : MonoBehaviour {
 
         for(int i = 0; i< button.Length; i++)
         {
-            button[i].gameObject.GetComponent<Button>().image.sprite = unselected;
+            button[i].image.sprite = unselected;
         }
 
-        button[PlayerPrefs.GetInt("selected")].gameObject.GetComponent<Button>().image.sprite = selected;
+        button[PlayerPrefs.GetInt("selected")].image.sprite = selected;
         ball.GetComponent<Renderer>().material = ballColor[PlayerPrefs.GetInt("selected")];
     }
 	
@@ -31,12 +31,12 @@ public class UpgradeButtons : MonoBehaviour {
     {
         for (int i = 0; i < button.Length; i++)
         {
-            button[i].gameObject.GetComponent<Button>().image.sprite = unselected;
+            button[i].image.sprite = unselected;
         }
 
         PlayerPrefs.SetInt("selected", buttonNum);
 
-        button[buttonNum].gameObject.GetComponent<Button>().image.sprite = selected;
+        button[buttonNum].image.sprite = selected;
         ball.GetComponent<Renderer>().material = ballColor[PlayerPrefs.GetInt("selected")];
 
     }
