@@ -732,8 +732,6 @@ public class TwoPlayer : MonoBehaviour
         if (currentPlayerGo.GetComponent<ballAttributes>().holeScore >= 8)
         {
             currentPlayerGo.GetComponent<ballAttributes>().holeScore = 8;
-            player1maxed = player1maxed || currentPlayer == 0;
-            player2maxed = player2maxed || currentPlayer == 1;
             currentPlayerGo.transform.position = temp.transform.position;
             currentPlayerGo.GetComponent<ballAttributes>().scored = true;
             currentPlayerGo.GetComponent<ballAttributes>().isInHole = true;
